@@ -234,9 +234,9 @@ namespace UnityEngine
         internal static double time;
         internal static int? sceneToLoad;
 
-        // Start once before a behaviour's first Update, Update once a frame, then the coroutines that are due;
-        // a scene load at the end of the frame
-        public static void RunFrame(float deltaTime)
+        // Start once before a behaviour's first Update, the frame's input (as the EventSystem delivers a click),
+        // Update once a frame, then the coroutines that are due; a scene load at the end of the frame
+        public static void RunFrame(float deltaTime, Action input = null)
         {
             frame++;
             time += deltaTime;
@@ -248,6 +248,7 @@ namespace UnityEngine
                     behaviour.started = true;
                     behaviour.Send("Start");
                 }
+            input?.Invoke();
             foreach (MonoBehaviour behaviour in behaviours)
                 if (behaviour.started && behaviour.gameObject.activeInHierarchy) behaviour.Send("Update");
             foreach (Coroutine coroutine in coroutines.ToList())
