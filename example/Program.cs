@@ -103,6 +103,7 @@ public static class Game
                 holder.SetActive(false);
                 GameObject paper = New("Newspaper", holder);
                 var newspaper = paper.AddComponent<Newspaper>();
+                var processing = paper.AddComponent<PaperProcessing>();
                 for (int i = 1; i <= 3; i++)
                 {
                     GameObject page = New("Page" + i, paper);
@@ -111,6 +112,8 @@ public static class Game
                 }
                 newspaper.prevButton = AddButton(New("PrevButton", paper), newspaper, "PrevPage");
                 newspaper.nextButton = AddButton(New("NextButton", paper), newspaper, "NextPage");
+                AddButton(New("PassButton", paper), processing, "PassPaper");
+                AddButton(New("RejectButton", paper), processing, "RejectPaper");
                 Set(stack, "newspaperPrefab", newspaper);
                 break;
             case 3:

@@ -104,6 +104,33 @@ public class GameTests
         Assert.DoesNotContain(paper.PickRandomDialogueLine(lines, paper.ints[0]), shown);
     }
 
+    // spawn, pass, spawn again, reject, with the stats by each paper's own alignment; papers of both alignments
+    [Fact]
+    public void PassOrRejectChangesTheStatsByAlignmentAndFreesTheStack()
+    {
+        Game.Run("click PlayButton");
+        var seen = new System.Collections.Generic.HashSet<string>();
+        for (int paper = 0; paper < 10; paper++)
+        {
+            Game.Run("click NewspaperStack");
+            string alignment = Object.FindObjectsOfType<Newspaper>().Single().paperAlignment;
+            seen.Add(alignment);
+            var before = (Stats.suspicion, Stats.rebProg, Stats.govPapersPassed, Stats.rebPapersPassed, Stats.moneyVal);
+            bool pass = paper % 2 == 0;
+            Game.Run(pass ? "click PassButton" : "click RejectButton");
+
+            var expected = before;
+            expected.moneyVal += 5;
+            if (pass && alignment == "gov") (expected.suspicion, expected.govPapersPassed) = (System.Math.Max(before.suspicion - 1, 0), before.govPapersPassed + 1);
+            if (pass && alignment == "reb") (expected.suspicion, expected.rebProg, expected.rebPapersPassed) = (before.suspicion + 1, before.rebProg + 5, before.rebPapersPassed + 1);
+            Assert.Equal(expected, (Stats.suspicion, Stats.rebProg, Stats.govPapersPassed, Stats.rebPapersPassed, Stats.moneyVal));
+            Assert.Equal(paper + 1, Stats.totalPapersProcessed);
+            Assert.Empty(Object.FindObjectsOfType<Newspaper>());
+            Assert.False(GameObject.Find("NewspaperStack").GetComponent<NewspaperStack>().hasPaper);
+        }
+        Assert.Equal(2, seen.Count);
+    }
+
     [Fact]
     public void EndOfDayDeductsRentTellsTheDayAndStartsTheNext()
     {
