@@ -1,4 +1,5 @@
 // The game's jobs, through the scenes and frames of the start (example/), each test from a fresh scene 0.
+using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using TMPro;
@@ -109,8 +110,8 @@ public class GameTests
     public void PassOrRejectChangesTheStatsByAlignmentAndFreesTheStack()
     {
         Game.Run("click PlayButton");
-        var seen = new System.Collections.Generic.HashSet<string>();
-        for (int paper = 0; paper < 10; paper++)
+        var seen = new HashSet<string>();
+        for (int paper = 0; paper < 16; paper++)
         {
             Game.Run("click NewspaperStack");
             string alignment = Object.FindObjectsOfType<Newspaper>().Single().paperAlignment;
