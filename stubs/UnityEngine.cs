@@ -85,6 +85,9 @@ namespace UnityEngine
 
         public T GetComponent<T>()
         {
+            // as Unity, only components and interfaces can be asked for
+            if (!typeof(Component).IsAssignableFrom(typeof(T)) && !typeof(T).IsInterface)
+                throw new ArgumentException("GetComponent requires that the requested component '" + typeof(T).Name + "' derives from MonoBehaviour or Component or is an interface.");
             return components.OfType<T>().FirstOrDefault();
         }
 
@@ -298,6 +301,8 @@ namespace UnityEngine
     // makes no sound: a device, not rebuilt
     public class AudioSource : Component
     {
+        public AudioClip clip;
+
         public void Play()
         {
         }

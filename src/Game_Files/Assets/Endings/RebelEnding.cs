@@ -14,7 +14,7 @@ public class RebelEnding : MonoBehaviour
      private void Start() 
     {
         audioSource = GetComponent<AudioSource>();
-        clip = GetComponent<AudioClip>();
+        clip = audioSource.clip;
 
         text = GameObject.Find("IntroText").GetComponent<TextMeshProUGUI>();
 
