@@ -66,6 +66,7 @@ public class GameTests
         Assert.Equal("00:04", Text("Timer"));
         Assert.InRange(GameObject.Find("ScreenFade").GetComponent<CanvasGroup>().alpha, 0.3f, 0.7f);
         Assert.StartsWith("scene 2", Game.Run("wait 5"));
+        Assert.InRange(GameObject.Find("ScreenFade").GetComponent<CanvasGroup>().alpha, 0.3f, 0.7f);
         Assert.StartsWith("scene " + scene, Game.Run("wait 1.1"));
     }
 

@@ -15,6 +15,8 @@ public class CountdownTimer : MonoBehaviour
 
     [SerializeField] private StatTracking statTracker;
 
+    private bool isLoading = false;
+
     private void Start()
     {
         screenFade = GameObject.Find("ScreenFade").GetComponent<CanvasGroup>();
@@ -31,7 +33,8 @@ public class CountdownTimer : MonoBehaviour
         if(totalTime > 0.0f){
             totalTime-= Time.deltaTime;
         }
-        else{
+        else if(!isLoading){
+            isLoading = true; //fade and load once
             StartCoroutine(this.FadeAndLoad());
         }
 
